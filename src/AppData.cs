@@ -18,7 +18,7 @@ public class AppData {
 	const string URL_REAL = "http://game-server.example/";
 	const string URL_TEST = "http://localhost:8080/";
 
-	const string URL_BASE = "http://game-server.example/";
+	static readonly string URL_BASE = System.Environment.GetEnvironmentVariable("PIZZA_SERVER_URL") ?? URL_REAL;
 	public static string ServerURL(string url)
 	{
 		return string.Format ("{0}{1}", URL_BASE, url);

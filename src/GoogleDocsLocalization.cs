@@ -33,10 +33,20 @@ public class GoogleDocsLocalization : MonoBehaviour {
 
 	public void UpdateData() 
 	{
+		// A first row of language names, then rows of a key and one text per language.
+		string[] rows = Resources.Load<TextAsset>(AppData.DOCS_LOCALIZATION).text.Trim().Split('\n');
+		languages = new List<string>(rows[0].Trim().Split('\t'));
 		currentLanguage = languages.IndexOf(Application.systemLanguage.ToString());
 		if(currentLanguage == -1)
 		{
 			currentLanguage = 1;
+		}
+
+		values.Clear();
+		for (int i = 1; i < rows.Length; i++)
+		{
+			string[] cells = rows[i].Trim().Split('\t');
+			values[cells[0]] = cells[currentLanguage];
 		}
 	}
 	

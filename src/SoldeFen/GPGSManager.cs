@@ -68,14 +68,14 @@ namespace SoldeFen {
 				AdMob.Instance.DontShow = true;
 				IgaworksManager.FirstTimeExperience("Ranking");
 				IgaworksManager.Retention("Ranking");
-				PlayGamesPlatform.Instance.ShowLeaderboardUI ("LEADERBOARD_ID_SCORE");
+				PlayGamesPlatform.Instance.ShowLeaderboardUI (GPGSIds.leaderboard_high_score);
 			}
 		}
 		
 		public void PostScore(long score)
 		{
 			if(logged) {
-				Social.ReportScore(score, "LEADERBOARD_ID_SCORE", (bool success)=>{
+				Social.ReportScore(score, GPGSIds.leaderboard_high_score, (bool success)=>{
 					return;
 				});
 			}
@@ -83,11 +83,11 @@ namespace SoldeFen {
 		
 		public void CheckAchievementScore(long score)
 		{
-			if (score >= 10)Social.ReportProgress("ACHIEVEMENT_ID_SCORE_10", 100f, null);
-			if (score >= 20)Social.ReportProgress("ACHIEVEMENT_ID_SCORE_20", 100f, null);
-			if (score >= 50)Social.ReportProgress("ACHIEVEMENT_ID_SCORE_50", 100f, null);
-			if (score >= 100)Social.ReportProgress("ACHIEVEMENT_ID_SCORE_100", 100f, null);
-			if (score >= 200)Social.ReportProgress("ACHIEVEMENT_ID_SCORE_200", 100f, null);
+			if (score >= 10)Social.ReportProgress(GPGSIds.achievement_score_10, 100f, null);
+			if (score >= 20)Social.ReportProgress(GPGSIds.achievement_score_20, 100f, null);
+			if (score >= 50)Social.ReportProgress(GPGSIds.achievement_score_50, 100f, null);
+			if (score >= 100)Social.ReportProgress(GPGSIds.achievement_score_100, 100f, null);
+			if (score >= 200)Social.ReportProgress(GPGSIds.achievement_score_200, 100f, null);
 		}
 	}
 }

@@ -130,10 +130,9 @@ namespace fenteZo.Pizza
       for (; i < SLICES; ++i)
         sauces[i].Hide();
 
-      i = 0;
-      // Loops over childCount while the children are returned to the pool.
-      for (; i < tmToppings.childCount; ++i)
-        poolToppings.FastDestroy(tmToppings.GetChild(i));
+      // Each FastDestroy takes the first topping out of tmToppings, so this returns all of them.
+      while (tmToppings.childCount > 0)
+        poolToppings.FastDestroy(tmToppings.GetChild(0));
 
       gameObject.SetActive(true);
 

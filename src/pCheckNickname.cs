@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class pCheckNickname
+{
+    public string Nickname;
+    public bool Exists;
+}
