@@ -24,8 +24,8 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; set; }
-			public string id { get { return authenticated ? "g-local-player" : "0"; } }
-			public string userName { get { return authenticated ? "LocalPlayer" : string.Empty; } }
+			public string id { get { return authenticated ? PlayerId : "0"; } }
+			public string userName { get { return authenticated ? "Player" : string.Empty; } }
 
 			public void Authenticate(Action<bool> callback)
 			{
@@ -38,6 +38,11 @@ namespace UnityEngine
 		/// Whether the sign-in succeeds; a test may turn it off.
 		/// </summary>
 		public static bool SignInSucceeds = true;
+
+		/// <summary>
+		/// The id of the local player; a test may give each run a player of its own.
+		/// </summary>
+		public static string PlayerId = "g-local-player";
 		static readonly LocalUser user = new LocalUser();
 		static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 		static readonly SortedSet<string> achievements = new SortedSet<string>();
