@@ -146,9 +146,11 @@ namespace UnityEngine
 			string dir = Path.Combine(Root, path);
 			var all = new List<T>();
 			if (Directory.Exists(dir))
-				foreach (string file in Directory.GetFiles(dir))
-					if (Create<T>(file) != null)
-						all.Add(Create<T>(file));
+				foreach (string file in Directory.GetFiles(dir)) {
+					T asset = Create<T>(file);
+					if (asset != null)
+						all.Add(asset);
+				}
 			return all.ToArray();
 		}
 
