@@ -82,6 +82,14 @@ public class ResourceCache : SoldeFen.SSingleton<ResourceCache> {
 		WWW www = new WWW (url);
 		yield return www;
 		
+		if(!string.IsNullOrEmpty(www.error)) {
+			www.Dispose ();
+			if(callback != null) {
+				callback(null);
+			}
+			yield break;
+		}
+		
 		var sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f);
 		if(resourceCache.ContainsKey (url)) {
 			resourceCache[url] = sprite;

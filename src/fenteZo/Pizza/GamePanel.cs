@@ -345,9 +345,9 @@ namespace fenteZo.Pizza {
 
 		public void OneColorItem()
 		{
-			// The random slice index is mapped to a colour, and the next spawned stick takes that
-			// colour.
-			oneColor = Pizza.Mapping(UnityEngine.Random.Range(0, Pizza.Slices));
+			// A random slice's colour (slice i maps colour i % 6, as in ChangeStage), and the next
+			// spawned stick takes that colour.
+			oneColor = Pizza.Mapping(UnityEngine.Random.Range(0, Pizza.Slices) % 6);
 			Pizza.OneColorItem(oneColor);
 		}
 

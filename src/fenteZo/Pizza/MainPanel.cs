@@ -29,8 +29,8 @@ namespace fenteZo.Pizza
         public Text txtTimer;
         public Button btnScore10;
         /// <summary>
-        /// Set while the rewarded video is pending so that RefreshPlay10 cannot re-enable the
-        /// button or change the label in the meantime.
+        /// Set while the rewarded video, and after a watched one the time sync, is pending so
+        /// that RefreshPlay10 cannot re-enable the button or change the label in the meantime.
         /// </summary>
         bool waitScore10 = false;
         public Button btnNoAds;
@@ -194,6 +194,7 @@ namespace fenteZo.Pizza
                     // from the synced clock and not from the device clock.
                     TimeManager.Instance.SyncTime(time => {
                         UserData.Current.Score10Time = TimeManager.CurrentTime;
+                        waitScore10 = false;
                         RefreshPlay10(TimeManager.CurrentTime);
                     });
 
@@ -209,8 +210,8 @@ namespace fenteZo.Pizza
                 else
                 {
                     btnScore10.interactable = true;
+                    waitScore10 = false;
                 }
-                waitScore10 = false;
             });
         }
 
