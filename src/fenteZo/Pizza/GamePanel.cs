@@ -186,7 +186,7 @@ namespace fenteZo.Pizza {
 			// sequence.
 			stickSeq = new int[Pizza.Slices];
 			for (int i = 0; i < Pizza.Slices; ++i) {
-				stickSeq[i] = Pizza.Mapping(i % 6);
+				stickSeq[i] = Pizza.Mapping(i % Pizza.COLORS);
 			}
 			Utils.RandomizeBuiltinArray(stickSeq);
 
@@ -347,7 +347,7 @@ namespace fenteZo.Pizza {
 		{
 			// A random slice's colour (slice i maps colour i % 6, as in ChangeStage), and the next
 			// spawned stick takes that colour.
-			oneColor = Pizza.Mapping(UnityEngine.Random.Range(0, Pizza.Slices) % 6);
+			oneColor = Pizza.Mapping(UnityEngine.Random.Range(0, Pizza.Slices) % Pizza.COLORS);
 			Pizza.OneColorItem(oneColor);
 		}
 

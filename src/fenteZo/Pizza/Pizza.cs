@@ -109,17 +109,17 @@ namespace fenteZo.Pizza
 
       // Difficulty widens the random range, so a round can still roll the minimum. With difficulty
       // 1 and a roll of 0.6, this gives 2 + floor(2.4) = 4 colors.
-      Colors = Mathf.Clamp(COLORS_MIN + Mathf.FloorToInt(COLORS_DIFF * Random.Range(0f, GamePanel.Instance.GetDifficulty(2))), COLORS_MIN, COLORS_MAX);
-      Slices = Mathf.Clamp(SLICES_MIN + Mathf.FloorToInt(SLICES_DIFF * Random.Range(0f, GamePanel.Instance.GetDifficulty(0))), SLICES_MIN, SLICES_MAX);
+      Colors = Mathf.Clamp(COLORS_MIN + Mathf.FloorToInt(COLORS_DIFF * Random.Range(0f, GamePanel.Instance.GetDifficulty(GamePanel.DIFF_COLORS))), COLORS_MIN, COLORS_MAX);
+      Slices = Mathf.Clamp(SLICES_MIN + Mathf.FloorToInt(SLICES_DIFF * Random.Range(0f, GamePanel.Instance.GetDifficulty(GamePanel.DIFF_SLICES))), SLICES_MIN, SLICES_MAX);
       SliceSize = SLICE_SIZE[Slices];
       SliceAngle = SLICE_ANGLE[Slices];
 
       direction = (Random.value > 0.5f ? true : false);
       // The magnitude falls between 100 and 200 degrees per second, and the sign picks the spin
       // direction.
-      speed = (direction ? 1f : -1f) * (Random.Range(0f, GamePanel.Instance.GetDifficulty(3)) * SPEED_DIFF + SPEED_MIN);
+      speed = (direction ? 1f : -1f) * (Random.Range(0f, GamePanel.Instance.GetDifficulty(GamePanel.DIFF_SPEED)) * SPEED_DIFF + SPEED_MIN);
       // Higher difficulty allows a smaller pizza, with scale between 0.5 and 1.
-      transform.localScale = Vector3.one * (SIZE_MIN + SIZE_DIFF * (1f - Random.Range(0f, GamePanel.Instance.GetDifficulty(4))));
+      transform.localScale = Vector3.one * (SIZE_MIN + SIZE_DIFF * (1f - Random.Range(0f, GamePanel.Instance.GetDifficulty(GamePanel.DIFF_SIZE))));
 
       oneColor = false;
 

@@ -15,7 +15,7 @@ namespace fenteZo.Pizza
     /// </summary>
     public void Show(int i)
     {
-      SetColor(pizza.Mapping(i % 6));
+      SetColor(pizza.Mapping(i % Pizza.COLORS));
       image.fillAmount = pizza.SliceSize;
       transform.localEulerAngles = new Vector3(0f, 0f, i * pizza.SliceAngle);
       gameObject.SetActive(true);
