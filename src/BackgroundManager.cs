@@ -19,7 +19,7 @@ public class BackgroundManager : MonoBehaviour {
 	void Awake () {
 		Instance = this;
 		
-		sr = GetComponent<Renderer>() as SpriteRenderer;
+		sr = GetComponent<SpriteRenderer>();
 		Change();
 	}
 

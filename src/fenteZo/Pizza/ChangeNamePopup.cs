@@ -67,9 +67,8 @@ namespace fenteZo.Pizza
 					// Free name: store it locally and in the request, then fetch rankings for the
 					// current tab once the update answers.
 					if (!check.Exists) {
-						string n = name;
-						UserController.req.User.Name = n;
-						UserData.Current.Name = n;
+						UserController.req.User.Name = name;
+						UserData.Current.Name = name;
 
 						UserController.ChangeName();
 

@@ -274,11 +274,11 @@ namespace fenteZo.Pizza {
 			return stick;
 		}
 
-		public void DespawnStick(Stick Stick)
+		public void DespawnStick(Stick stick)
 		{
-			if (spawnedSticks.Contains(Stick)) {
-				spawnedSticks.Remove(Stick);
-				poolStick.FastDestroy(Stick);
+			if (spawnedSticks.Contains(stick)) {
+				spawnedSticks.Remove(stick);
+				poolStick.FastDestroy(stick);
 			}
 		}
 

@@ -114,7 +114,7 @@ namespace fenteZo.Pizza
       SliceSize = SLICE_SIZE[Slices];
       SliceAngle = SLICE_ANGLE[Slices];
 
-      direction = (Random.value > 0.5f ? true : false);
+      direction = Random.value > 0.5f;
       // The magnitude falls between 100 and 200 degrees per second, and the sign picks the spin
       // direction.
       speed = (direction ? 1f : -1f) * (Random.Range(0f, GamePanel.Instance.GetDifficulty(GamePanel.DIFF_SPEED)) * SPEED_DIFF + SPEED_MIN);
@@ -171,8 +171,6 @@ namespace fenteZo.Pizza
       stick.transform.SetParent(tmSticks);
 
       float z = stick.transform.localEulerAngles.z;
-      // Computed here but only used as the loop counter in the one-color branch.
-      int sliceIndex = Mathf.CeilToInt(z / SliceAngle) % COLORS;
       // Finds which slice the stick's angle falls in and checks its color against the mapped
       // color. An active one-color item accepts any stick.
       if (!oneColor && stick.Index != Mapping(Mathf.CeilToInt(z / SliceAngle) % Slices % COLORS)) // 케이크의 index로 환산했을 때 map 색상과 다르면
@@ -184,8 +182,7 @@ namespace fenteZo.Pizza
       // Restores the per-slice colors after the first hit that uses the one-color item.
       if (oneColor)
       {
-        sliceIndex = 0;
-        for (; sliceIndex < Slices; ++sliceIndex)
+        for (int sliceIndex = 0; sliceIndex < Slices; ++sliceIndex)
           sauces[sliceIndex].Show(sliceIndex);
 
         oneColor = false;
