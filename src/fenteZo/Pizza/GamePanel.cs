@@ -14,7 +14,7 @@ namespace fenteZo.Pizza {
 	{
 		const float MOVE_DURATION = 0.2f;
 		const float MOVE_THRESHOLD = 10f;
-		const float NEST_CHANGE_TIME = 3f;
+		const float ITEM_DELAY_MAX = 3f;
 		const float COUNT_Y = 100f;
 		public const int PIZZA_BROWN = 0;
 		public const int PIZZA_GREEN = 1;
@@ -375,7 +375,7 @@ namespace fenteZo.Pizza {
 		IEnumerator<float> AnimShowItem(RectTransform rtm)
 		{
 			rtm.gameObject.SetActive(false);
-			yield return Timing.WaitForSeconds(UnityEngine.Random.Range(0f, NEST_CHANGE_TIME));
+			yield return Timing.WaitForSeconds(UnityEngine.Random.Range(0f, ITEM_DELAY_MAX));
 
 			// The state is checked again after the random delay. If play ended meanwhile the item
 			// is dropped and its flag is cleared, so it can show again later.
